@@ -1,0 +1,7 @@
+public class AiIdleAlert : AIIdle
+{
+    public override void NoticedPlayer()
+    {
+        _controller.Set<AIShoot>();
+    }
+}
