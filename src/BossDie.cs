@@ -2,5 +2,8 @@ using UnityEngine;
 
 public class BossDie : AIBehaviour
 {
-    
+    protected override void DoUpdate()
+    {
+        OnDie();
+    }
 }

@@ -5,6 +5,7 @@ using UnityEngine;
 namespace Narrative
 {
     public delegate void NarrativeSequenceEntryEventHandler(NarrativeSequenceEntry entry);
+    public delegate void NarrativeSequenceEventHandler(NarrativeSequence sequence);
 
     /// <summary>
     /// narrative sequence consisted of very narrative elements, actually entries

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IAudioManager
+{
+    AudioSource Play(string sound);
+    bool IsPlaying(string sound);
+    AudioSource GetAudio(string sound);
+}
