@@ -123,11 +123,14 @@ public class TownTests
     {
         Shooters();
         Run(Dt);
+        Assert.Null(GameObjectPool.I.GetObjectForType("Bullet", true));
         Put(Player, Guy("shooter1").transform.position.x - 0.9f);
         var shots = Log(() => Assert.True(Run(10f, () => Player.Dead)));
         Assert.Contains("sound: shoot", shots);
         Run(2.5f);
         Assert.Empty(Object.FindObjectsOfType<Bullet>());
+        // spent bullets went back to the pool
+        Assert.NotNull(GameObjectPool.I.GetObjectForType("Bullet", true));
     }
 
     [Fact]
