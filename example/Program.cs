@@ -190,13 +190,18 @@ public static class Program
         return v > 0.3f ? "closing in" : v < -0.3f ? "backing off" : "holding";
     }
 
-    private static void PlayBoss()
+    private static AIController StartBoss()
     {
         Boss();
         Run(Dt);
-        var player = PlayerController.I;
-        var boss = BossChase.I.GetComponent<AIController>();
         WatchGuys();
+        return BossChase.I.GetComponent<AIController>();
+    }
+
+    private static void PlayBoss()
+    {
+        var boss = StartBoss();
+        var player = PlayerController.I;
         Watch("boss health", () => BossChase.I.Health);
         Watch("slider", () => Math.Round(BOSSUI.I.HpSlider.value, 1));
         Trend("won text scale", () => BOSSUI.I.WonText.transform.localScale.x);
@@ -220,11 +225,8 @@ public static class Program
 
     private static void PlayBossContact()
     {
-        Boss();
-        Run(Dt);
+        var boss = StartBoss();
         var player = PlayerController.I;
-        var boss = BossChase.I.GetComponent<AIController>();
-        WatchGuys();
         Say("the player walks into the boss");
         Walk(1f);
         Run(8f, () => Math.Abs(player.transform.position.x - boss.transform.position.x) < 0.3f);

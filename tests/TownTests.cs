@@ -62,14 +62,20 @@ public class TownTests
         Assert.All(guys, g => Assert.Equal("AIIdle", Behaviour(g)));
     }
 
-    [Fact]
-    public void A_guy_that_notices_the_player_hides_in_a_building_and_comes_out_when_the_player_is_far()
+    private static AIController NoticingGuy()
     {
         Street();
         Run(Dt);
         var guy = Guy("guy1");
         Put(Player, guy.transform.position.x - 0.7f);
         Run(Dt * 2);
+        return guy;
+    }
+
+    [Fact]
+    public void A_guy_that_notices_the_player_hides_in_a_building_and_comes_out_when_the_player_is_far()
+    {
+        var guy = NoticingGuy();
         Assert.Equal("AIHide", Behaviour(guy));
         Assert.True(Run(60f, () => !guy.gameObject.activeSelf));
         Run(Dt);
@@ -84,11 +90,7 @@ public class TownTests
     [Fact]
     public void A_hidden_guy_stays_in_while_the_player_is_near_and_not_hidden()
     {
-        Street();
-        Run(Dt);
-        var guy = Guy("guy1");
-        Put(Player, guy.transform.position.x - 0.7f);
-        Run(Dt * 2);
+        var guy = NoticingGuy();
         Put(Player, 5.5f); // between the two buildings
         Assert.True(Run(60f, () => !guy.gameObject.activeSelf));
         Assert.False(Run(5f, () => guy.gameObject.activeSelf));
