@@ -15,11 +15,11 @@ namespace Glide
         public static float ElasticOut(float t) { return (float)(Math.Pow(2, -10 * t) * Math.Sin((t - 0.075) * (2 * Math.PI) / 0.3) + 1); }
     }
 
-    // eases each named field or property of the target, private ones too, from its value at the start to the given one
+    // eases each named field of the target, private ones too, from its value at the start to the given one
     public class Tween
     {
         private readonly object _target;
-        private readonly List<KeyValuePair<MemberInfo, object>> _to = new List<KeyValuePair<MemberInfo, object>>();
+        private readonly List<KeyValuePair<FieldInfo, object>> _to = new List<KeyValuePair<FieldInfo, object>>();
         private readonly List<object> _from = new List<object>();
         private readonly float _duration;
         private float _delay;
@@ -32,11 +32,10 @@ namespace Glide
             _target = target;
             _duration = duration;
             _delay = delay;
-            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             foreach (var value in values.GetType().GetProperties())
             {
-                var member = (MemberInfo)target.GetType().GetField(value.Name, all) ?? target.GetType().GetProperty(value.Name, all);
-                _to.Add(new KeyValuePair<MemberInfo, object>(member, value.GetValue(values)));
+                var field = target.GetType().GetField(value.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                _to.Add(new KeyValuePair<FieldInfo, object>(field, value.GetValue(values)));
             }
         }
 
@@ -62,7 +61,7 @@ namespace Glide
             }
             if (_from.Count == 0)
             {
-                _from.AddRange(_to.Select(p => Get(p.Key)));
+                _from.AddRange(_to.Select(p => p.Key.GetValue(_target)));
             }
             _time = Math.Min(_duration, _time + deltaTime);
             var k = _time < _duration ? _ease(_time / _duration) : 1f;
@@ -70,7 +69,7 @@ namespace Glide
             {
                 var from = _from[i];
                 var to = _to[i].Value;
-                Set(_to[i].Key, from is Vector3
+                _to[i].Key.SetValue(_target, from is Vector3
                     ? (object)((Vector3)from + ((Vector3)to - (Vector3)from) * k)
                     : (float)from + (Convert.ToSingle(to) - (float)from) * k);
             }
@@ -83,25 +82,6 @@ namespace Glide
                 _complete();
             }
             return true;
-        }
-
-        private object Get(MemberInfo member)
-        {
-            var field = member as FieldInfo;
-            return field != null ? field.GetValue(_target) : ((PropertyInfo)member).GetValue(_target);
-        }
-
-        private void Set(MemberInfo member, object value)
-        {
-            var field = member as FieldInfo;
-            if (field != null)
-            {
-                field.SetValue(_target, value);
-            }
-            else
-            {
-                ((PropertyInfo)member).SetValue(_target, value);
-            }
         }
     }
 
