@@ -9,7 +9,7 @@ public class ZoomInOutAppearence : MonoBehaviour
 	private float scale;
 	private float maxScale;
 	void Start () {
-		maxScale = transform.localScale.magnitude;
+		maxScale = transform.localScale.x;
 		player = GetComponent<NarrativePlayer>();
 	}
 	

@@ -44,7 +44,7 @@ public class NarrativeTests
 
         player = Caption(Starters["HelloWorld"], true);
         Play(player, out alpha, out scale);
-        Assert.Equal((float)Math.Sqrt(3), scale, 2);
+        Assert.Equal(1f, scale, 2);
         Assert.Equal(0f, player.transform.localScale.x);
     }
 
