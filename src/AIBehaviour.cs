@@ -38,7 +38,7 @@ public class AIBehaviour : MonoBehaviour {
 		
 	}
 
-	public virtual void TriggerEnter(Collider2D collider2D1)
+	public virtual void TriggerEnter(Collider2D collider2D)
 	{
 		
 	}
@@ -53,7 +53,7 @@ public class AIBehaviour : MonoBehaviour {
 		
 	}
 
-	public virtual void TriggerExit(Collider2D collider2D1)
+	public virtual void TriggerExit(Collider2D collider2D)
 	{
 		
 	}

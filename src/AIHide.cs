@@ -71,26 +71,26 @@ public class AIHide : AIBehaviour
         };
     }
 
-    public override void TriggerEnter(Collider2D collider2D1)
+    public override void TriggerEnter(Collider2D collider2D)
     {
-        base.TriggerEnter(collider2D1);
+        base.TriggerEnter(collider2D);
         if (_controller.Dead || _controller.Eating)
         {
             return;
         }
 
-        if (collider2D1.CompareTag("Building") && collider2D1.gameObject == _closest.gameObject)
+        if (collider2D.CompareTag("Building") && collider2D.gameObject == _closest.gameObject)
         {
-            var building = collider2D1.GetComponent<Building>();
+            var building = collider2D.GetComponent<Building>();
             _colliding = true;
             building.Hide(_controller);
         }
     }
 
-    public override void TriggerExit(Collider2D collider2D1)
+    public override void TriggerExit(Collider2D collider2D)
     {
-        base.TriggerExit(collider2D1);
-        if (collider2D1.CompareTag("Building") && collider2D1.gameObject == _closest.gameObject)
+        base.TriggerExit(collider2D);
+        if (collider2D.CompareTag("Building") && collider2D.gameObject == _closest.gameObject)
         {
             _colliding = false;
         }
