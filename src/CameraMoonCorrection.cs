@@ -3,25 +3,25 @@ using UnityEngine;
 
 public class CameraMoonCorrection : MonoBehaviour
 {
-    private RetroPixel CCC;
-    private float _b;
+    private RetroPixel _retroPixel;
+    private float _brightness;
 
     void Start()
     {
-        _b = 1f;
-        CCC = GetComponent<RetroPixel>();
+        _brightness = 1f;
+        _retroPixel = GetComponent<RetroPixel>();
     }
 
     void Update()
     {
         if (CloudControl.IsMoonOverCloud)
         {
-            _b = Mathf.Lerp(_b, 0.55f, Time.deltaTime * 2f);
+            _brightness = Mathf.Lerp(_brightness, 0.55f, Time.deltaTime * 2f);
         }
         else
         {
-            _b = Mathf.Lerp(_b, 1f, Time.deltaTime * 1.2f);
+            _brightness = Mathf.Lerp(_brightness, 1f, Time.deltaTime * 1.2f);
         }
-        CCC.SetBrightness(_b);
+        _retroPixel.SetBrightness(_brightness);
     }
 }
