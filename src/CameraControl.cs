@@ -14,7 +14,7 @@ public class CameraControl : JamBehaviour
         public float _rumbleAmount;
         public float _rumbleAmountStep;
         public double _onePushTime;
-        public double _temp;
+        public double _timeSincePush;
     }
 
     public static CameraControl I { get; private set; }
@@ -100,7 +100,7 @@ public class CameraControl : JamBehaviour
 
             _onePushTime = seconds / pushesCount,
             _rumbleAmountStep = 0f,
-            _temp = 0f
+            _timeSincePush = 0f
         });
     }
 
@@ -114,7 +114,7 @@ public class CameraControl : JamBehaviour
 
             _onePushTime = seconds / pushesCount,
             _rumbleAmountStep = (endAmount - startAmount) / pushesCount,
-            _temp = 0f
+            _timeSincePush = 0f
 
         });
      
@@ -144,7 +144,7 @@ public class CameraControl : JamBehaviour
 
             _onePushTime = seconds / pushesCount,
             _rumbleAmountStep = (endAmount - startAmount) / pushesCount,
-            _temp = 0f
+            _timeSincePush = 0f
 
         });
        
@@ -173,8 +173,8 @@ public class CameraControl : JamBehaviour
             rumble._rumbleTime -= Time.deltaTime;
             if (rumble._rumbleTime >= 0)
             {
-                rumble._temp += Time.deltaTime;
-                if (rumble._temp >= rumble._onePushTime)
+                rumble._timeSincePush += Time.deltaTime;
+                if (rumble._timeSincePush >= rumble._onePushTime)
                 {
                     int sign;
                     if (RandomTool.NextInt(0, 2) == 1)
@@ -194,7 +194,7 @@ public class CameraControl : JamBehaviour
 
                     move = move * rumble._rumbleAmount;
                     this.position += (Vector3)move;
-                    rumble._temp -= rumble._onePushTime;
+                    rumble._timeSincePush -= rumble._onePushTime;
 
                 }
             }
@@ -209,8 +209,8 @@ public class CameraControl : JamBehaviour
         rumble._rumbleTime -= Time.deltaTime;
         if (rumble._rumbleTime >= 0)
         {
-            rumble._temp += Time.deltaTime;
-            if (rumble._temp >= rumble._onePushTime)
+            rumble._timeSincePush += Time.deltaTime;
+            if (rumble._timeSincePush >= rumble._onePushTime)
             {
                 
                float move = RandomTool.NextSign();
@@ -220,7 +220,7 @@ public class CameraControl : JamBehaviour
 
                 move = move*rumble._rumbleAmount;
                 this.LocalRotation2d += move;
-                rumble._temp -= rumble._onePushTime;
+                rumble._timeSincePush -= rumble._onePushTime;
 
             }
         }
