@@ -27,29 +27,29 @@ public class Building : MonoBehaviour
         }
     }
 
-    public void Hide(AIController go)
+    public void Hide(AIController guy)
     {
-        go.gameObject.SetActive(false);
-        StartCoroutine(HideCoroutine(go));
+        guy.gameObject.SetActive(false);
+        StartCoroutine(HideCoroutine(guy));
     }
 
-    private IEnumerator HideCoroutine(AIController go)
+    private IEnumerator HideCoroutine(AIController guy)
     {
         AudioManager.I.Play("enter");
         _hiding++;
         var distance = 0f;
-        var hideTime = go.HideTime;
+        var hideTime = guy.HideTime;
 
         do
         {
-            distance = Vector2.Distance(go.transform.position, PlayerController.I.transform.position);
+            distance = Vector2.Distance(guy.transform.position, PlayerController.I.transform.position);
             hideTime -= 0.02f;
             hideTime = Mathf.Clamp(hideTime, 0.5f, 10000f);
             yield return new WaitForSeconds(hideTime);
-        } while (distance < go.NoticeDistance * 1.5f && !PlayerController.I.IsHidden && !PlayerController.I.Dead);
+        } while (distance < guy.NoticeDistance * 1.5f && !PlayerController.I.IsHidden && !PlayerController.I.Dead);
 
-        go.gameObject.SetActive(true);
-        go.Unhidden();
+        guy.gameObject.SetActive(true);
+        guy.Unhidden();
         _hiding--;
         AudioManager.I.Play("exit");
     }
