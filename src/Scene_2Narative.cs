@@ -6,13 +6,13 @@ public class Scene_2Narative : MonoBehaviour {
     void Start()
     {
 
-        NarrativePlayer demo = GetComponent<NarrativePlayer>();
+        NarrativePlayer player = GetComponent<NarrativePlayer>();
         NarrativeSequence narrative = new NarrativeSequence(1.5f)
                                             .Add(
                                                 "Still Hungry")
                                             .Add
                                            ("Lots of guys over there");
 
-        demo.StartSequence(narrative);
+        player.StartSequence(narrative);
     }
 }

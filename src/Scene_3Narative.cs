@@ -5,7 +5,7 @@ public class Scene_3Narative : MonoBehaviour {
     void Start()
     {
 
-        NarrativePlayer demo = GetComponent<NarrativePlayer>();
+        NarrativePlayer player = GetComponent<NarrativePlayer>();
         NarrativeSequence narrative = new NarrativeSequence(1.2f)
                                             .Add(
                                                 "Feel better")
@@ -16,6 +16,6 @@ public class Scene_3Narative : MonoBehaviour {
                                            .Add
                                            ("Press 1 to transform back to human");
 
-       demo.StartSequence(narrative);
+       player.StartSequence(narrative);
     }
 }

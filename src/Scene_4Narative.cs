@@ -6,13 +6,13 @@ public class Scene_4Narative : MonoBehaviour {
     void Start()
     {
 
-        NarrativePlayer demo = GetComponent<NarrativePlayer>();
+        NarrativePlayer player = GetComponent<NarrativePlayer>();
         NarrativeSequence narrative = new NarrativeSequence(1.5f)
                                             .Add(
                                                 "They cover each other")
                                             .Add
                                            ("I might slip between them as a bat!");
 
-        demo.StartSequence(narrative);
+        player.StartSequence(narrative);
     }
 }

@@ -5,7 +5,7 @@ public class Scene_6_Narative : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		  NarrativePlayer demo = GetComponent<NarrativePlayer>();
+		  NarrativePlayer player = GetComponent<NarrativePlayer>();
         NarrativeSequence narrative = new NarrativeSequence(1.1f)
                                             .Add(
                                                 "Now can transform into wolf!")
@@ -19,7 +19,7 @@ public class Scene_6_Narative : MonoBehaviour {
                                            ("can transform only at full moon");
 
 
-       demo.StartSequence(narrative);
+       player.StartSequence(narrative);
 	}
 	
 	
