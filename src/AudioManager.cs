@@ -59,8 +59,7 @@ public class AudioManager : MonoBehaviour, IAudioManager
 
     public AudioSource GetAudio(string sound)
     {
-        var clip = Clips.Find(p => p.gameObject.name == sound);
-        return clip;
+        return Clips.Find(p => p.gameObject.name == sound);
     }
 
 }
